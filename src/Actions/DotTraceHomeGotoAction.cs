@@ -1,6 +1,6 @@
 using JetBrains.Application.BuildScript.Application.Zones;
 using JetBrains.Application.UI.ActionsRevised.Menu;
-using JetBrains.Common.ViewModels.Resources;
+using JetBrains.dotTrace.Home.GUI.Avalonia.Resources;
 using JetBrains.Standalone.Shell.Avalonia.Obsolete.GotoByName;
 
 namespace JetBrains.dotTrace.Home.GUI.Avalonia.Actions;

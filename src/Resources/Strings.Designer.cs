@@ -1,7 +1,6 @@
 namespace JetBrains.dotTrace.Home.GUI.Avalonia.Resources {
     using System;
     using System.Diagnostics;
-    using System.Diagnostics.CodeAnalysis;
     using JetBrains.Util;
     using JetBrains.Util.Logging;
     using JetBrains.Annotations;
@@ -63,5 +62,10 @@ namespace JetBrains.dotTrace.Home.GUI.Avalonia.Resources {
         [NotNull]
         [Description("and will be used only for improving product and not for collecting any personal information")]
         public static string About_NotSentInfo => ResourceManager.GetString("About_NotSentInfo", null);
+        /// <summary>
+        ///  Go to Action
+        /// </summary>
+        [NotNull]
+        public static string GoToActionActionText => ResourceManager.GetString("GoToActionActionText", null);
     }
 }

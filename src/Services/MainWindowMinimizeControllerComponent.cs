@@ -5,8 +5,6 @@ using JetBrains.Application.StdApplicationUI;
 using JetBrains.DataFlow;
 using JetBrains.Lifetimes;
 using JetBrains.Platform.UIInteractive.Avalonia.Shell;
-using JetBrains.Profiler.Windows;
-using JetBrains.Profiler.Windows.Controls;
 
 namespace JetBrains.dotTrace.Home.GUI.Avalonia.Services
 {

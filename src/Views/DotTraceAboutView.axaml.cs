@@ -1,8 +1,10 @@
 using global::Avalonia;
 using global::Avalonia.Controls;
+using global::Avalonia.Controls.Templates;
 using global::Avalonia.Data;
 using global::Avalonia.Markup.Xaml;
 using global::Avalonia.Media;
+using JetBrains.dotTrace.Home.GUI.Avalonia.Resources;
 
 namespace JetBrains.dotTrace.Home.GUI.Avalonia.Views
 {
@@ -16,6 +18,9 @@ namespace JetBrains.dotTrace.Home.GUI.Avalonia.Views
     private void InitializeComponent()
     {
       AvaloniaXamlLoader.Load(this);
+      var notes = this.FindControl<ItemsControl>("Notes");
+      notes.ItemsSource = new[] { Strings.About_AnonymousInfoList, Strings.About_NotSentInfo };
+      notes.ItemTemplate = this.FindControl<ItemsControl>("InfoLines").ItemTemplate = new FuncDataTemplate<object>((_, _) => CreateWrappedText());
     }
 
     /// <summary>
