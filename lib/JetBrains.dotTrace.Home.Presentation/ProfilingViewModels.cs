@@ -89,8 +89,9 @@ public class DotTraceProfileOptionsVm
   private void RemoveProcessFilter(ProcessFilterVm filter)
   {
     if (filter.IsDefault) return;
+    var wasSelected = SelectedProcessFilter.Value == filter;
     ProcessFilters.Remove(filter);
-    if (SelectedProcessFilter.Value == filter)
+    if (wasSelected)
       SelectedProcessFilter.Value = ProcessFilters.First(e => e.IsDefault);
   }
 }
