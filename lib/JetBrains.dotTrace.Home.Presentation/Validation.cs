@@ -16,7 +16,7 @@ public class DotTraceSnapshotValidationFactory : ISnapshotValidationFactory
       SnapshotHeader.Read(snapshotPath);
       return new SnapshotValidation(true, null);
     }
-    catch (Exception e) when (e is IOException or UnauthorizedAccessException)
+    catch (Exception e) when (e is IOException or InvalidDataException or UnauthorizedAccessException)
     {
       return new SnapshotValidation(false, e.Message);
     }

@@ -90,7 +90,7 @@ namespace JetBrains.Common.Util.Shell.Viewers
         Show(Path.GetFileName(path.FullPath), $"{header.ProfilingType}\n{header.Duration}");
         return Result.Success;
       }
-      catch (Exception e) when (e is IOException or UnauthorizedAccessException or ArgumentException)
+      catch (Exception e) when (e is IOException or InvalidDataException or UnauthorizedAccessException or ArgumentException)
       {
         Show("Cannot open the snapshot", e.Message);
         return Result.Failure;
