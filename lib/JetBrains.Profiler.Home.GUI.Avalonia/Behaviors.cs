@@ -15,7 +15,7 @@ public class AddClassBehavior : Behavior<StyledElement>
 {
   public static readonly StyledProperty<string> ClassProperty = AvaloniaProperty.Register<AddClassBehavior, string>(nameof(Class));
 
-  public static readonly StyledProperty<bool> IsEnabledProperty = AvaloniaProperty.Register<AddClassBehavior, bool>(nameof(IsEnabled));
+  public static new readonly StyledProperty<bool> IsEnabledProperty = AvaloniaProperty.Register<AddClassBehavior, bool>(nameof(IsEnabled));
 
   public string Class
   {
@@ -23,7 +23,7 @@ public class AddClassBehavior : Behavior<StyledElement>
     set => SetValue(ClassProperty, value);
   }
 
-  public bool IsEnabled
+  public new bool IsEnabled
   {
     get => GetValue(IsEnabledProperty);
     set => SetValue(IsEnabledProperty, value);

@@ -72,7 +72,7 @@ namespace JetBrains.dotTrace.Home.Presentation.ContentMenu
       myValidationController = validationController;
       myLauncher = launcher;
       Options = options;
-      RunCommand = new DelegateCommand(_ => RunAsync());
+      RunCommand = new DelegateCommand(_ => _ = RunAsync());
     }
 
     public string Title => "Profile";
