@@ -33,7 +33,7 @@ public partial class DotTraceSettingsView : UserControl
 
   private void OnKeyUp(object sender, KeyEventArgs e)
   {
-    var window = VisualRoot as WindowBase;
+    var window = sender as WindowBase;
     // Recording stops on the first key release; both handlers are removed so later key presses
     // leave the shortcut unchanged.
     window?.RemoveHandler(KeyUpEvent, OnKeyUp);

@@ -38,6 +38,16 @@ public class PagesTests
     home.Window.KeyRelease(Key.K, RawInputModifiers.Control);
     home.Window.KeyPress(Key.J, RawInputModifiers.None);
     Assert.Equal("Control+K", leaderKey.Text);
+
+    TestHome.Click(home.Window, leaderKey);
+    var path = TestHome.Find<TextBox>(home.Open<DotTraceModeSwitchMenuItem>(), "ApplicationPath");
+    home.Window.KeyPress(Key.K, RawInputModifiers.None);
+    home.Window.KeyRelease(Key.K, RawInputModifiers.None);
+    path.Text = "ab";
+    path.Focus();
+    path.CaretIndex = 2;
+    home.Window.KeyPress(Key.Back, RawInputModifiers.None);
+    Assert.Equal("a", path.Text);
   }
 
   [AvaloniaFact]
