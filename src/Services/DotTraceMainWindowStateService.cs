@@ -24,7 +24,7 @@ namespace JetBrains.dotTrace.Home.GUI.Avalonia.Services
           return e.AsDataProviderWithEventHandler(
             window => window == null ? default(WindowState) : (WindowState)window.WindowState,
             (_, handler) => subscription = Window.WindowStateProperty.Changed.AddClassHandler<Window>(
-              (target, args) => handler(target, args)),
+              (target, args) => { if (target == e) handler(target, args); }),
             (_, __) => subscription?.Dispose());
         })
         .Flatten(true);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Threading.Tasks;
 using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
@@ -105,7 +104,7 @@ public class RunTests
     host.AvaloniaWindow.Value = second;
     first.WindowState = WindowState.Normal;
     Assert.Equal(HomeWindowState.Minimized, service.WindowState.Value);
-    Assert.Equal([HomeWindowState.Normal, HomeWindowState.Maximized, HomeWindowState.Minimized], seen.Distinct());
+    Assert.Equal([HomeWindowState.Normal, HomeWindowState.Maximized, HomeWindowState.Minimized], seen);
   }
 
   private static Window Show(WindowState state)
