@@ -39,8 +39,8 @@ namespace JetBrains.dotTrace.Home.GUI.Avalonia.Services
           var path = FileSystemPath.TryParse(allowDrop[0]);
           if (!path.IsValidAndExistFile()) return;
           if (!openSnapshotUtil.CanOpenInExternalViewer(path)) return;
-          // Move is shown only for an existing file the snapshot util can open.
-          args.DragEffects = DragDropEffects.Move;
+          // Copy is shown only for an existing file the snapshot util can open.
+          args.DragEffects = DragDropEffects.Copy;
         });
 
         window.AddHandler(DragDrop.DropEvent, (_, args) =>

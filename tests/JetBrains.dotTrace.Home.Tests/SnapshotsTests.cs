@@ -99,7 +99,7 @@ public class SnapshotsTests
       return last;
     }
 
-    Assert.Equal((DragDropEffects.Move, true), Drag(RawDragEventType.DragOver, snapshot));
+    Assert.Equal((DragDropEffects.Copy, true), Drag(RawDragEventType.DragOver, snapshot));
     Assert.Equal(DragDropEffects.None, Drag(RawDragEventType.DragOver, snapshot, snapshot).Item1);
     Assert.Equal(DragDropEffects.None, Drag(RawDragEventType.DragOver, snapshot + ".missing").Item1);
     Assert.Equal(DragDropEffects.None, Drag(RawDragEventType.DragOver, text).Item1);
