@@ -93,13 +93,13 @@ namespace JetBrains.dotTrace.Home.Presentation.ViewModels
       IsEditing.Value = true;
     }
 
-    /// <summary>Renames the file; an empty name, or one the file can't take, keeps the old name.</summary>
+    /// <summary>Renames the file in its folder; an empty name, one with a folder in it, or one the file can't take, keeps the old name.</summary>
     private void CommitEditing()
     {
       if (!IsEditing.Value) return;
       IsEditing.Value = false;
       var name = EditingName.Value?.Trim();
-      if (string.IsNullOrEmpty(name) || name == Name.Value)
+      if (string.IsNullOrEmpty(name) || name == Name.Value || System.IO.Path.GetFileName(name) != name)
         return;
       var target = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Path)!, name + System.IO.Path.GetExtension(Path));
       try

@@ -67,6 +67,7 @@ public class SnapshotsTests
     Rename("", Key.Enter);
     Rename("second", Key.Enter);
     Rename("cancelled", Key.Escape);
+    Rename("../outside", Key.Enter);
     Assert.Equal("first", snapshot.Name.Value);
     Assert.True(File.Exists(first));
 
