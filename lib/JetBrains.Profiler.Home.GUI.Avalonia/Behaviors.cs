@@ -44,7 +44,7 @@ public class AddClassBehavior : Behavior<StyledElement>
   }
 }
 
-/// <summary>A pointer press on an item whose IsSelectable is false does not select it.</summary>
+/// <summary>A pointer press on an item whose IsSelectable is false does not select it; one with a modifier key does not clear the selected item.</summary>
 public class ListBoxSelectionBehavior : Behavior<ListBox>
 {
   public static readonly AttachedProperty<bool> IsSelectableProperty =
@@ -69,7 +69,7 @@ public class ListBoxSelectionBehavior : Behavior<ListBox>
   private static void OnPointer(object sender, RoutedEventArgs e)
   {
     var item = (e.Source as Visual)?.GetSelfAndVisualAncestors().OfType<ListBoxItem>().FirstOrDefault();
-    if (item != null && !GetIsSelectable(item)) e.Handled = true;
+    if (item != null && (!GetIsSelectable(item) || item.IsSelected && ((PointerEventArgs)e).KeyModifiers != KeyModifiers.None)) e.Handled = true;
   }
 }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
@@ -75,6 +76,11 @@ public class ProfilePageTests
     Assert.Equal(ProfileType.LineByLine, selection.SelectedProfilingType.Value.Type);
     window.KeyPress(Key.Up, RawInputModifiers.None);
     Assert.Equal(ProfileType.Tracing, selection.SelectedProfilingType.Value.Type);
+    var tracing = list.ContainerFromIndex(1)!.TranslatePoint(new Point(20, 20), window)!.Value;
+    window.MouseDown(tracing, MouseButton.Left, RawInputModifiers.Control);
+    window.MouseUp(tracing, MouseButton.Left, RawInputModifiers.Control);
+    Assert.Equal(ProfileType.Tracing, selection.SelectedProfilingType.Value?.Type);
+    Assert.Equal(1, list.SelectedIndex);
     Assert.Contains("enabled", ((ListBoxItem)list.ContainerFromIndex(1)!).GetVisualDescendants().OfType<Avalonia.Controls.Presenters.ContentPresenter>().First().Classes);
   }
 
