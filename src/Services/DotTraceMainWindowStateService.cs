@@ -18,13 +18,13 @@ namespace JetBrains.dotTrace.Home.GUI.Avalonia.Services
 
       // Follows whichever window is current and re-subscribes each time it changes.
       WindowState = mainWindow.AvaloniaWindow.ToDataProvider().Transform(
-        e =>
+        currentWindow =>
         {
           IDisposable subscription = null;
-          return e.AsDataProviderWithEventHandler(
+          return currentWindow.AsDataProviderWithEventHandler(
             window => window == null ? default(WindowState) : (WindowState)window.WindowState,
             (_, handler) => subscription = Window.WindowStateProperty.Changed.AddClassHandler<Window>(
-              (target, args) => { if (target == e) handler(target, args); }),
+              (target, args) => { if (target == currentWindow) handler(target, args); }),
             (_, __) => subscription?.Dispose());
         })
         .Flatten(true);

@@ -30,13 +30,13 @@ namespace JetBrains.dotTrace.Home.GUI.Avalonia.Services
         window.AddHandler(DragDrop.DragOverEvent, (_, args) =>
         {
           // Non-file data yields null and is left unhandled for other handlers.
-          var allowDrop = args.Data.GetFileNames()?.ToArray();
-          if (allowDrop == null) return;
+          var fileNames = args.Data.GetFileNames()?.ToArray();
+          if (fileNames == null) return;
           args.Handled = true;
           args.DragEffects = DragDropEffects.None;
           // Only a single file is accepted; two or more show the no-drop effect.
-          if (allowDrop.Length != 1) return;
-          var path = FileSystemPath.TryParse(allowDrop[0]);
+          if (fileNames.Length != 1) return;
+          var path = FileSystemPath.TryParse(fileNames[0]);
           if (!path.IsValidAndExistFile()) return;
           if (!openSnapshotUtil.CanOpenInExternalViewer(path)) return;
           // Copy is shown only for an existing file the snapshot util can open.
@@ -45,10 +45,10 @@ namespace JetBrains.dotTrace.Home.GUI.Avalonia.Services
 
         window.AddHandler(DragDrop.DropEvent, (_, args) =>
         {
-          var allowDrop = args.Data.GetFileNames()?.ToArray();
+          var fileNames = args.Data.GetFileNames()?.ToArray();
           // Rechecks the count because drop can arrive without a matching drag-over check.
-          if (allowDrop?.Length != 1) return;
-          var path = FileSystemPath.TryParse(allowDrop[0]);
+          if (fileNames?.Length != 1) return;
+          var path = FileSystemPath.TryParse(fileNames[0]);
           var openResult = openSnapshotUtil.OpenInExternalViewerOrShowError(path);
           // Failures stay unhandled; the util has already shown the error.
           if (openResult == OpenSnapshotUtil.Result.Success)

@@ -19,13 +19,13 @@ namespace JetBrains.dotTrace.Home.GUI.Avalonia.Services
     {
       // Runs only while the flag is true; setting it false ends the inner lifetime and runs the
       // restore.
-      myWindowIsMinimizedByAction.WhenTrue(lifetime, @as =>
+      myWindowIsMinimizedByAction.WhenTrue(lifetime, minimizedLifetime =>
       {
-        mainWindow.PrimaryWindow.ForEachValue_NotNull(@as, (e, window) =>
+        mainWindow.PrimaryWindow.ForEachValue_NotNull(minimizedLifetime, (windowLifetime, window) =>
         {
           // Bracket runs the first action now and the second with its result when the lifetime
           // ends.
-          e.Bracket(() =>
+          windowLifetime.Bracket(() =>
           {
             // Minimized is recorded as Normal so restoring never leaves the window minimized.
             var windowState = window.WindowState == WindowState.Maximized
@@ -35,12 +35,12 @@ namespace JetBrains.dotTrace.Home.GUI.Avalonia.Services
             window.WindowState = WindowState.Minimized;
 
             return windowState;
-          }, prevstate =>
+          }, previousState =>
           {
             // avoid issues switching back from console app (avoid centering window)
             window.WindowStartupLocation = WindowStartupLocation.Manual;
             // restore window state
-            window.WindowState = prevstate;
+            window.WindowState = previousState;
             // Brings the restored window to the front after profiling ends.
             window.Activate();
           });
