@@ -1,4 +1,3 @@
-#nullable disable
 using Avalonia.Controls;
 using Avalonia.Markup.Xaml;
 
@@ -12,8 +11,7 @@ public class ProfilingAdvancedOptionsView : UserControl
     InitializeComponent();
   }
 
-  private void
-    InitializeComponent()
+  private void InitializeComponent()
   {
     AvaloniaXamlLoader.Load(this);
   }
